@@ -29,9 +29,9 @@ public class FireObject : MonoBehaviour {
 			foreach (GameObject obj in projectilePool) {
 				if (!obj.activeSelf) {
 					obj.SetActive(true);
-					obj.GetComponent<ProjectileScript>().playShootSound();
 					obj.transform.position = shotPos.position;
 					obj.transform.rotation = shotPos.rotation;
+					obj.GetComponent<ProjectileScript>().playShootSound();
 					Rigidbody aRigidBody = obj.GetComponent<Rigidbody>();
 					aRigidBody.AddForce(shotPos.forward * shotForce);
 					AddRandomTorque(aRigidBody);
