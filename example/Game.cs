@@ -45,7 +45,7 @@ public static class Game {
 	public static void Command (string line) {
 		var w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		float F (int i) => float.Parse (w[i]);
-		newHands Hands () => GameObject.Find (w[1] switch { "left" => "Left Hand", "right" => "Right Hand" }).GetComponent<newHands> ();
+		newHands Hands () => GameObject.Find (w[1] switch { "left" => "Left Hand", "right" => "Right Hand", _ => throw new FormatException () }).GetComponent<newHands> ();
 		SixenseInput.Controller Controller () => SixenseInput.GetController (Hands ().Hand);
 		var keller = GameObject.Find ("Player").GetComponent<Keller> ();
 		try {
@@ -76,7 +76,7 @@ public static class Game {
 			default:
 				throw new FormatException ();
 			}
-		} catch (SystemException e) when (e is FormatException or IndexOutOfRangeException or InvalidOperationException) {
+		} catch (SystemException e) when (e is FormatException or IndexOutOfRangeException) {
 			Console.WriteLine ("usage: wait S | bumper left|right | stick left|right X Y | move left|right X Y Z | arm carrot|pea SIDE");
 		}
 	}
