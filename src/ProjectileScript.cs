@@ -28,9 +28,10 @@ public class ProjectileScript : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter(Collision collision) {
-		// Clears the motion so a reused projectile does not carry its old velocity and rotation
+		// Clears the motion so a reused projectile does not carry its old velocity, spin and rotation
 		// out of the pool.
 		this.rigidbody.velocity = new Vector3(0,0,0);
+		this.rigidbody.angularVelocity = new Vector3(0,0,0);
 		this.rigidbody.rotation = Quaternion.identity;
 		this.gameObject.SetActive(false); 
 		Debug.Log(collision.collider.name);
