@@ -30,7 +30,7 @@ public class enemyFollow : MonoBehaviour {
 	public void onHit() {
 	    hitpoints--;
 		if (hitpoints <= 0) {
-			GameObject deathObject = Instantiate (deathAnimation, transform.position, Quaternion.identity) as GameObject;
+			Instantiate (deathAnimation, transform.position, Quaternion.identity);
 			Destroy (this.gameObject);
 		} else {
 			StartCoroutine (reactionHit (1));
