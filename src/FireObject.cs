@@ -12,7 +12,7 @@ public class FireObject : MonoBehaviour {
 	private GameObject[] projectilePool = new GameObject[20];
 
 	void Start () {
-		for (int i=0; i < 20; i++) {
+		for (int i=0; i < projectilePool.Length; i++) {
 			projectilePool[i] = Instantiate (projectile) as GameObject;
 			projectilePool [i].SetActive (false);
 		}
